@@ -64,7 +64,7 @@ public static class Scenes
             alaric.AddComponent<Rigidbody2D>();
             alaric.AddComponent<Animator>();
             alaric.AddComponent<SpriteRenderer>();
-            var player = alaric.AddComponent<Alaric>(); //before Attack, so that a strike's "state" 2 shows
+            var player = alaric.AddComponent<Alaric>();
             player.speed = 600;
             player.health = 10;
             player.iFrameTime = 1;

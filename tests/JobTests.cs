@@ -80,8 +80,9 @@ public class JobTests
         Assert.Equal(health - attack.damage, gate.health);
         Assert.Equal(2, State(attack));
 
-        //held Space strikes again only once startTimeBtwnAttack has passed
+        //held Space strikes again only once startTimeBtwnAttack has passed, and state 2 lasts until then
         Step(0.25f, cooldownFrames, KeyCode.Space);
+        Assert.Equal(2, State(attack));
         Assert.Equal(health - attack.damage, gate.health);
         Step(0.25f, 1, KeyCode.Space);
         Assert.Equal(health - 2 * attack.damage, gate.health);

@@ -44,7 +44,7 @@ public class Alaric : MonoBehaviour
             {
                 GetComponent<Animator>().SetInteger("state", 1);
             }
-            else
+            else if (GetComponent<Attack>().GetTimeBtwnAttack() < 0)
             {
                 GetComponent<Animator>().SetInteger("state", 0);
             }

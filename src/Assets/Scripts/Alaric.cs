@@ -29,7 +29,7 @@ public class Alaric : MonoBehaviour
             {
                 rb.velocity = new Vector2(0, 0);
             }
-            else if (Input.GetAxisRaw("Horizontal") == 0 || Input.GetAxisRaw("Vertical") * speed == 0) 
+            else if (Input.GetAxisRaw("Horizontal") == 0 || Input.GetAxisRaw("Vertical") == 0) 
             {
                 rb.velocity = new Vector2(Input.GetAxisRaw("Horizontal") * speed, Input.GetAxisRaw("Vertical") * speed);
             }

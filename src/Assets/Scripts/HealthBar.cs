@@ -15,7 +15,7 @@ public class HealthBar : MonoBehaviour //this controls the healthbar on top of t
     // Update is called once per frame
     void Update()
     {
-        bar.localScale = new Vector2((float) GetHealth() / (float) maxHealth, 1f);
+        bar.localScale = new Vector2((float) GetHealth() / maxHealth, 1f);
     }
 
     public void SetSize(float sizeNormalized)

@@ -1,4 +1,4 @@
-// The jobs of shared/JOBS.md (J1 to J10), played through the scenes as example/ registers them.
+// The game played through the scenes as example/ registers them.
 using System;
 using System.IO;
 using UnityEngine;
@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)] //the engine's state is static
 
-public class JobTests
+public class GameTests
 {
     static void Load(string scene)
     {
@@ -33,7 +33,7 @@ public class JobTests
     static int State(Component c) => c.GetComponent<Animator>().GetInteger("state");
 
     [Fact]
-    public void J1_SpaceOnTheMainMenuLoadsTheGame()
+    public void SpaceOnTheMainMenuLoadsTheGame()
     {
         Application.targetFrameRate = -1;
         Load("MainMenu");
@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_ArrowsWalkAlaric()
+    public void ArrowsWalkAlaric()
     {
         Load("Game");
         var alaric = Find<Alaric>("Alaric");
@@ -69,7 +69,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_SpaceStrikesTheGateInReach()
+    public void SpaceStrikesTheGateInReach()
     {
         Load("Game");
         var attack = Find<Attack>("Alaric");
@@ -94,7 +94,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_GateTurnsRedWhenHitAndFalls()
+    public void GateTurnsRedWhenHitAndFalls()
     {
         Load("Game");
         var gate = Find<Gate>("Gate");
@@ -115,7 +115,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_ArrowHitsAlaricWhereTheTargetMeetsHim()
+    public void ArrowHitsAlaricWhereTheTargetMeetsHim()
     {
         Load("Game");
         var alaric = Find<Alaric>("Alaric");
@@ -141,7 +141,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_AlaricTakesDamageOutsideHisIFrames()
+    public void AlaricTakesDamageOutsideHisIFrames()
     {
         Load("Game");
         var alaric = Find<Alaric>("Alaric");
@@ -166,7 +166,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_HealthBarsFollowHealth()
+    public void HealthBarsFollowHealth()
     {
         Load("Game");
         var alaric = Find<Alaric>("Alaric");
@@ -189,7 +189,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_TauntsComeAndGo()
+    public void TauntsComeAndGo()
     {
         Load("Game");
         var talk = Find<Talk>("Taunt");
@@ -210,7 +210,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_ClockCountsUntilTheEndAndReturnRestarts()
+    public void ClockCountsUntilTheEndAndReturnRestarts()
     {
         Load("Game");
         var clock = Find<Text>("Clock");
@@ -238,7 +238,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_GizmosDrawTheRangesInRed()
+    public void GizmosDrawTheRangesInRed()
     {
         Load("Game");
         Step(0.25f);
